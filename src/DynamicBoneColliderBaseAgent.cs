@@ -15,7 +15,7 @@ namespace DrateRio.DynamicBone
         /// Collider counterpart of DynamicBoneAgent.DynamicBonePacking, taking the native collider
         /// base to wrap.
         /// </summary>
-        bool DynamicBonePacking(DynamicBoneColliderBase dynamicBoneColliderBase);
+        bool DynamicBonePacking(Native.DynamicBoneColliderBase dynamicBoneColliderBase);
         void Destory();
 
         /// <summary>
