@@ -24,6 +24,11 @@ namespace DrateRio.DynamicBone
 			EndOffset = dynamicBone.m_EndOffset;
 			Gravity = dynamicBone.m_Gravity;
 			Force = dynamicBone.m_Force;
+			DampingDistrib = dynamicBone.m_DampingDistrib;
+			ElasticityDistrib = dynamicBone.m_ElasticityDistrib;
+			StiffnessDistrib = dynamicBone.m_StiffnessDistrib;
+			InertDistrib = dynamicBone.m_InertDistrib;
+			RadiusDistrib = dynamicBone.m_RadiusDistrib;
 			// The list reference is shared, not copied. Adding or removing colliders through this
 			// wrapper also changes the source's list. Exclusions is shared the same way.
 			m_Colliders = dynamicBone.m_Colliders;
